@@ -44,7 +44,7 @@ public class SampleSound2D
     /// <summary>
     /// 注释：根据key去播放一段指定资源的背景
     /// </summary>
-    public static void PlayBackground(string key, float fadeInDuration)
+    public static void PlayBackground(string key, float fadeInDuration = 1f)
     {
         if(OnKey2Audio != null)
         {

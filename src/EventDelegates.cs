@@ -1,0 +1,10 @@
+/// <summary>
+/// Delegates for events and callbacks; all of them return nothing.
+/// </summary>
+public delegate void ED_Void();
+
+public delegate void ED_Void_B(bool value);
+
+public delegate void ED_1Param<T>(T param);
+
+public delegate void ED_2Param<T1, T2>(T1 param1, T2 param2);
