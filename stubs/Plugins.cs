@@ -15,7 +15,6 @@ namespace UnityEngine.Tilemaps
 {
     public class Tilemap : Behaviour
     {
-        public Color color { get; set; } = Color.white;
     }
 
     public class TilemapRenderer : Renderer
@@ -29,9 +28,9 @@ namespace UnityEngine.Tilemaps
 
 namespace UnityEngine.Sprites
 {
-    public static class DataUtility
+    /// <summary>Named by a using directive only.</summary>
+    internal static class DataUtility
     {
-        public static Vector4 GetOuterUV(Sprite sprite) => new Vector4(0, 0, 1, 1);
     }
 }
 
@@ -55,8 +54,6 @@ namespace Cinemachine
     public class CinemachineBasicMultiChannelPerlin : CinemachineComponentBase
     {
         public NoiseSettings m_NoiseProfile;
-        public float m_AmplitudeGain = 1;
-        public float m_FrequencyGain = 1;
     }
 
     public class CinemachineVirtualCamera : Behaviour
@@ -64,7 +61,6 @@ namespace Cinemachine
         readonly List<CinemachineComponentBase> mPipeline = new List<CinemachineComponentBase>();
 
         public Transform Follow { get; set; }
-        public Transform LookAt { get; set; }
 
         public T GetCinemachineComponent<T>() where T : CinemachineComponentBase => mPipeline.Find(c => c is T) as T;
 
@@ -83,7 +79,6 @@ namespace TMPro
     public class TextMeshPro : Component
     {
         public string text { get; set; } = "";
-        public Color color { get; set; } = Color.white;
     }
 }
 
@@ -91,9 +86,7 @@ namespace OldMoatGames
 {
     public enum GifPath
     {
-        StreamingAssetsPath,
-        PersistentDataPath,
-        TemporaryCachePath
+        PersistentDataPath
     }
 
     public class AnimatedGifPlayer : MonoBehaviour

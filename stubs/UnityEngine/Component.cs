@@ -24,7 +24,6 @@ namespace UnityEngine
             set { mGameObject.name = value; }
         }
 
-        public bool CompareTag(string value) => mGameObject.tag == value;
         public T GetComponent<T>() => mGameObject.GetComponent<T>();
         public Component GetComponent(Type type) => mGameObject.GetComponent(type);
         public T[] GetComponents<T>() => mGameObject.GetComponents<T>();
@@ -101,21 +100,11 @@ namespace UnityEngine
             return coroutine;
         }
 
-        public void StopCoroutine(Coroutine routine) => routine?.Stop();
-
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
-
-        public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time, -1);
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.AddInvoke(this, methodName, time, repeatRate);
+        public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time);
 
         public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
 
         public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
-
-        public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction
@@ -137,10 +126,6 @@ namespace UnityEngine
         internal readonly float mSeconds;
 
         public WaitForSeconds(float seconds) { mSeconds = seconds; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
     }
 
     public sealed class WaitUntil : CustomYieldInstruction

@@ -25,7 +25,6 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public float dueTime;
-            public float repeatRate;
         }
 
         /// <summary>Posted continuations (await) run on the main thread, during a frame, as in Unity.</summary>
@@ -156,11 +155,6 @@ namespace UnityEngine
                 sInvokes.Remove(call);
                 if (call.owner)
                 {
-                    if (call.repeatRate >= 0)
-                    {
-                        call.dueTime += Math.Max(call.repeatRate, 0.0001f);
-                        sInvokes.Add(call);
-                    }
                     MethodInfo method = FindMethod(call.owner.GetType(), call.method);
                     if (method == null)
                     {
@@ -329,21 +323,11 @@ namespace UnityEngine
 
         internal static void AddCoroutine(Coroutine coroutine) => sCoroutines.Add(coroutine);
 
-        internal static void StopCoroutines(MonoBehaviour owner)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            foreach (Coroutine c in sCoroutines.Where(c => c.mOwner == owner))
-            {
-                c.Stop();
-            }
-        }
-
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeatRate)
-        {
-            sInvokes.Add(new InvokeCall { owner = owner, method = method, dueTime = Time.time + time, repeatRate = repeatRate });
+            sInvokes.Add(new InvokeCall { owner = owner, method = method, dueTime = Time.time + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method) => sInvokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => sInvokes.Any(i => i.owner == owner && i.method == method);
     }
 }

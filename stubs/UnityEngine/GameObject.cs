@@ -52,8 +52,6 @@ namespace UnityEngine
         public bool activeInHierarchy => mInScene && !mDestroyed && mActiveSelf && (mTransform.parent == null || mTransform.parent.gameObject.activeInHierarchy);
         public SceneManagement.Scene scene => mInScene ? SceneManagement.SceneManager.GetActiveScene() : default(SceneManagement.Scene);
 
-        public bool CompareTag(string value) => tag == value;
-
         public void SetActive(bool value)
         {
             if (mActiveSelf == value)
@@ -212,12 +210,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static GameObject FindWithTag(string tag) => EngineHost.SceneObjects().FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineHost.SceneObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
     }
 
     /// <summary>Marks stand-in components that Unity gives a RectTransform (UI parts of plug-ins).</summary>

@@ -48,7 +48,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
     }
 
     public class TrailRenderer : Renderer
@@ -72,7 +71,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public static Camera main => Object.FindObjectOfType<Camera>();
         public float orthographicSize { get; set; } = 5;
 
         /// <summary>An orthographic camera looking along z at the screen's aspect.</summary>
@@ -111,7 +109,6 @@ namespace UnityEngine
         public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public AnimatorUpdateMode updateMode { get; set; }
-        public float speed { get; set; } = 1;
         /// <summary>The state last played (no clips run here).</summary>
         public string currentState { get; private set; }
 
@@ -119,75 +116,38 @@ namespace UnityEngine
         public void Play(string stateName, int layer) => currentState = stateName;
         public void Play(string stateName, int layer, float normalizedTime) => currentState = stateName;
         public void SetTrigger(string name) => parameters[name] = true;
-        public void ResetTrigger(string name) => parameters.Remove(name);
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
-        public void SetInteger(string name, int value) => parameters[name] = value;
     }
 
     public struct LayerMask
     {
-        static readonly string[] sLayers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Ball", "Wall", "Target", "Skill", "Coin", "Cannon", "Prohibit", "Box" };
+        static readonly string[] sLayers = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Wall", "Target", "BulletCannon" };
 
         public int value;
 
         public static int NameToLayer(string layerName) => System.Array.IndexOf(sLayers, layerName);
 
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0)
-                {
-                    mask |= 1 << layer;
-                }
-            }
-            return mask;
-        }
-
         public static implicit operator int(LayerMask mask) => mask.value;
         public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
-    }
-
-    public enum RigidbodyType2D
-    {
-        Dynamic,
-        Kinematic,
-        Static
     }
 
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public Vector2 position { get; set; }
-        public float rotation { get; set; }
         public bool simulated { get; set; } = true;
-        public bool isKinematic { get; set; }
-        public float gravityScale { get; set; } = 1;
-        public RigidbodyType2D bodyType { get; set; }
 
         public void MovePosition(Vector2 p) => position = p;
-        public void AddForce(Vector2 force) => velocity += force;
     }
 
     public class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
-        public Vector2 offset { get; set; }
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
     }
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size { get; set; } = Vector2.one;
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
     }
 
     public struct ContactPoint2D
@@ -199,12 +159,9 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
-        public Rigidbody2D rigidbody => collider?.attachedRigidbody;
         public GameObject gameObject => collider?.gameObject;
         public Transform transform => collider?.transform;
         public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
-        public Vector2 relativeVelocity { get; set; }
     }
 
     public struct RaycastHit2D
@@ -212,7 +169,6 @@ namespace UnityEngine
         public Vector2 point { get; set; }
         public Vector2 normal { get; set; }
         public Vector2 centroid { get; set; }
-        public float distance { get; set; }
         public Collider2D collider { get; set; }
         public Transform transform => collider?.transform;
 
@@ -225,13 +181,11 @@ namespace UnityEngine
         public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1) => default(RaycastHit2D);
         public static RaycastHit2D[] CircleCastAll(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1) => new RaycastHit2D[0];
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -1) => new Collider2D[0];
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = -1) => default(RaycastHit2D);
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1;
         public bool blocksRaycasts { get; set; } = true;
-        public bool interactable { get; set; } = true;
     }
 }

@@ -58,10 +58,6 @@ namespace UnityEngine
             set { localRotation = Quaternion.Euler(value); }
         }
 
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 forward => rotation * Vector3.forward;
-
         public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 
         public Vector3 InverseTransformPoint(Vector3 point)
@@ -70,8 +66,6 @@ namespace UnityEngine
             Vector3 scale = lossyScale;
             return new Vector3(scale.x == 0 ? 0 : local.x / scale.x, scale.y == 0 ? 0 : local.y / scale.y, scale.z == 0 ? 0 : local.z / scale.z);
         }
-
-        public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
 
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
@@ -85,10 +79,6 @@ namespace UnityEngine
                 rotation = delta * rotation;
             }
         }
-
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-
-        public void Translate(Vector3 translation) => position += rotation * translation;
 
         public void SetParent(Transform p) => SetParent(p, true);
 
@@ -134,20 +124,14 @@ namespace UnityEngine
             return current;
         }
 
-        public int GetSiblingIndex() => mParent == null ? 0 : mParent.mChildren.IndexOf(this);
-
-        public void SetSiblingIndex(int index)
+        public void SetAsFirstSibling()
         {
             if (mParent != null)
             {
                 mParent.mChildren.Remove(this);
-                mParent.mChildren.Insert(Mathf.Clamp(index, 0, mParent.mChildren.Count), this);
+                mParent.mChildren.Insert(0, this);
             }
         }
-
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         internal virtual void CopyFrom(Transform other)
         {
