@@ -33,6 +33,10 @@ public abstract class GameTest : IDisposable
 
     static GameTest()
     {
+        // Tests hold a pool thread; with the default minimum (one per core) work off the main thread (HTTP,
+        // hashing) can wait half a second of real time for another, which is many seconds of game time.
+        ThreadPool.GetMinThreads(out int worker, out int io);
+        ThreadPool.SetMinThreads(Math.Max(worker, 8), Math.Max(io, 8));
         foreach (Type type in typeof(GameManager).Assembly.GetTypes())
         {
             Type singleton = type.BaseType != null && type.BaseType.IsGenericType && type.BaseType.GetGenericTypeDefinition() == typeof(Singleton<>) ? type.BaseType : null;
