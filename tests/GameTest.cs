@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -24,7 +25,9 @@ public abstract class GameTest : IDisposable
 
     public void Dispose()
     {
+        string dataPath = Application.persistentDataPath;
         EngineHost.Reset();
+        Directory.Delete(dataPath, true);
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
     }
 
