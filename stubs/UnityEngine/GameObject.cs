@@ -50,7 +50,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => mActiveSelf;
         public bool activeInHierarchy => mInScene && !mDestroyed && mActiveSelf && (mTransform.parent == null || mTransform.parent.gameObject.activeInHierarchy);
-        public SceneManagement.Scene scene => mInScene ? SceneManagement.SceneManager.GetActiveScene() : default(SceneManagement.Scene);
 
         public void SetActive(bool value)
         {
