@@ -200,29 +200,23 @@ namespace UnityEngine
             }
         }
 
-        public static void Focus(bool hasFocus)
+        /// <summary>Sends an application message to every behaviour on an active object.</summary>
+        static void Broadcast(string message, params object[] args)
         {
             foreach (MonoBehaviour b in Behaviours().Where(b => b.gameObject.activeInHierarchy).ToList())
             {
-                SendMessage(b, "OnApplicationFocus", hasFocus);
+                SendMessage(b, message, args);
             }
         }
 
-        public static void Pause(bool paused)
-        {
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.gameObject.activeInHierarchy).ToList())
-            {
-                SendMessage(b, "OnApplicationPause", paused);
-            }
-        }
+        public static void Focus(bool hasFocus) => Broadcast("OnApplicationFocus", hasFocus);
+
+        public static void Pause(bool paused) => Broadcast("OnApplicationPause", paused);
 
         /// <summary>Quits as Unity does: OnApplicationQuit, every object destroyed, PlayerPrefs written.</summary>
         public static void Quit()
         {
-            foreach (MonoBehaviour b in Behaviours().Where(b => b.gameObject.activeInHierarchy).ToList())
-            {
-                SendMessage(b, "OnApplicationQuit");
-            }
+            Broadcast("OnApplicationQuit");
             DestroyAll();
             PlayerPrefs.Save();
         }

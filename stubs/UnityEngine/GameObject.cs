@@ -57,9 +57,15 @@ namespace UnityEngine
             {
                 return;
             }
+            ChangeActivity(() => mActiveSelf = value);
+        }
+
+        /// <summary>Makes a change to the hierarchy, then runs OnEnable / OnDisable where activity changed.</summary>
+        internal void ChangeActivity(Action change)
+        {
             List<GameObject> tree = Tree();
             bool[] before = tree.Select(g => g.activeInHierarchy).ToArray();
-            mActiveSelf = value;
+            change();
             for (int i = 0; i < tree.Count; i++)
             {
                 if (before[i] != tree[i].activeInHierarchy)

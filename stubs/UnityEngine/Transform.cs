@@ -87,12 +87,12 @@ namespace UnityEngine
             Vector3 worldPosition = position;
             Quaternion worldRotation = rotation;
             Vector3 worldScale = lossyScale;
-            List<GameObject> tree = gameObject.Tree();
-            bool[] before = tree.Select(g => g.activeInHierarchy).ToArray();
-
-            mParent?.mChildren.Remove(this);
-            mParent = p;
-            p?.mChildren.Add(this);
+            gameObject.ChangeActivity(() =>
+            {
+                mParent?.mChildren.Remove(this);
+                mParent = p;
+                p?.mChildren.Add(this);
+            });
 
             if (worldPositionStays)
             {
@@ -100,13 +100,6 @@ namespace UnityEngine
                 rotation = worldRotation;
                 Vector3 parentScale = p == null ? Vector3.one : p.lossyScale;
                 localScale = new Vector3(parentScale.x == 0 ? 0 : worldScale.x / parentScale.x, parentScale.y == 0 ? 0 : worldScale.y / parentScale.y, parentScale.z == 0 ? 0 : worldScale.z / parentScale.z);
-            }
-            for (int i = 0; i < tree.Count; i++)
-            {
-                if (before[i] != tree[i].activeInHierarchy)
-                {
-                    tree[i].OnActivityChanged(!before[i]);
-                }
             }
         }
 
