@@ -89,13 +89,13 @@ public class CandyUtils
     }
 
     /// <summary>
-    /// Destroys every direct child; they go at the end of the frame.
+    /// Destroys every direct child at once, so they are gone within the same frame.
     /// </summary>
     public static void DestoryAllChildren(GameObject go)
     {
-        for (int i = 0; i < go.transform.childCount; i++)
+        for (int i = go.transform.childCount - 1; i >= 0; i--)
         {
-            Object.Destroy(go.transform.GetChild(i).gameObject);
+            Object.DestroyImmediate(go.transform.GetChild(i).gameObject);
         }
     }
 

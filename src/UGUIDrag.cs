@@ -2,11 +2,12 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Reports pointer-down, drag and drag end on a UI element. Each event passes this element's
+/// Reports pointer-down, drag and release on a UI element. Each event passes this element's
 /// RectTransform and the pointer position in its parent's space; while dragging, the element
-/// follows the pointer.
+/// follows the pointer. Event_DragEnd is raised once per touch when the pointer is released,
+/// whether or not it was dragged, so a tap ends too.
 /// </summary>
-public class UGUIDrag : MonoBehaviour, IPointerDownHandler, IDragHandler, IEndDragHandler
+public class UGUIDrag : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUpHandler
 {
     public event ED_2Param<RectTransform, Vector2> Event_PointerDown;
     public event ED_2Param<RectTransform, Vector2> Event_Draging;
@@ -32,7 +33,7 @@ public class UGUIDrag : MonoBehaviour, IPointerDownHandler, IDragHandler, IEndDr
         }
     }
 
-    public void OnEndDrag(PointerEventData eventData)
+    public void OnPointerUp(PointerEventData eventData)
     {
         Vector2 pos = GetLocalPosition(eventData);
         if (Event_DragEnd != null)

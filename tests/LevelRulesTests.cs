@@ -1,6 +1,8 @@
 using System.Linq;
+using Cinemachine;
 using Platform;
 using UnityEngine;
+using UnityEngine.Tilemaps;
 using Xunit;
 
 public class LevelRulesTests : GameTest
@@ -101,5 +103,22 @@ public class LevelRulesTests : GameTest
         Assert.Equal("Fail_Addtime_Panel(Clone)", Fail());
         gm.mCurrentLeftTime = 0.5f;
         Assert.Equal("Fail_Reborn_Panel(Clone)", Fail());
+    }
+
+    [Fact]
+    public void TheSkillMapShadowLeavesOnlyTheLevelsOwnTargetsToCount()
+    {
+        // The camera every level item reads when it wakes.
+        GameObject camera = new GameObject("Camera");
+        new GameObject("NormalCamera").AddComponent<CinemachineVirtualCamera>().transform.SetParent(camera.transform);
+        GameObject level = new GameObject("Level");
+        foreach (string map in new[] { "GroundMap", "SkillMap" })
+        {
+            new GameObject(map, typeof(Tilemap), typeof(TilemapRenderer), typeof(CompositeCollider2D), typeof(TilemapCollider2D), typeof(Rigidbody2D)).transform.SetParent(level.transform);
+        }
+        new GameObject("Target").AddComponent<Target>().transform.SetParent(CandyUtils.FindGameObject(level, "SkillMap").transform);
+
+        level.AddComponent<LevelShadow>().SetSkillMapShadow();
+        Assert.Single(level.GetComponentsInChildren<Target>());
     }
 }

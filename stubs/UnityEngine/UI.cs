@@ -54,9 +54,9 @@ namespace UnityEngine.EventSystems
         void OnDrag(PointerEventData eventData);
     }
 
-    public interface IEndDragHandler : IEventSystemHandler
+    public interface IPointerUpHandler : IEventSystemHandler
     {
-        void OnEndDrag(PointerEventData eventData);
+        void OnPointerUp(PointerEventData eventData);
     }
 }
 
