@@ -12,7 +12,7 @@ public class AddCoinHit : MonoBehaviour
     {
         var gameGo = GameObject.Find("Game");
         var addCoinGo = CandyUtils.InstantiatePrefab("Effect/AddCoinHint", gameGo);
-        addCoinGo.transform.position = targetGo.transform.position + new Vector3(Random.Range(1, -1), Random.Range(2f, 1.5f), 0);
+        addCoinGo.transform.position = targetGo.transform.position + new Vector3(Random.Range(-1f, 1f), Random.Range(2f, 1.5f), 0);
         addCoinGo.GetComponent<AddCoinHit>().ShowWithCoin(coin);
     }
 

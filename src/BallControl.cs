@@ -298,7 +298,7 @@ public class BallControl : MonoBehaviour
 
         // Above normal speed the ball is capped at maxSpeed and slows by normalSpeed per second;
         // at 30 it takes 2 s to get down to 10. Any nonzero speed below normal is raised to
-        // normal. A speed of 0 stays 0.
+        // normal. A speed of 0 stays 0. The result is applied to the moving ball.
         if (currentSpeed > normalSpeed)
         {
             if (currentSpeed > maxSpeed)
@@ -311,6 +311,7 @@ public class BallControl : MonoBehaviour
         {
             currentSpeed = normalSpeed;
         }
+        ballRigid.velocity = currentDir * currentSpeed;
         lastFrameVelocity = ballRigid.velocity;
 
         if (SkillType == "ball")
@@ -353,7 +354,7 @@ public class BallControl : MonoBehaviour
             HideLine();
         }
         // After the ball leaves the tutorial area, movement, the invincibility countdown and the
-        // finish check all stop for the rest of this object's life.
+        // finish check all stop until the tutorial is finished.
         if (isExitTouchArea)
         {
             return;
@@ -788,8 +789,8 @@ public class BallControl : MonoBehaviour
     {
         isFinishTouchLearn = true;
         isShowTouchLearn = false;
-        // Setting this flag stops BallMove and the other per-frame steps in Update from then on.
-        isExitTouchArea = true;
+        // Clearing this flag lets BallMove and the other per-frame steps in Update run again.
+        isExitTouchArea = false;
         mTutorial2.HideAndDestroy();
     }
 }

@@ -23,9 +23,9 @@ public class BallRotate : MonoBehaviour
         velocity = ballRigid.velocity.magnitude;
         if (velocity != 0 && ballRigid.simulated)
         {
-            // This uses fixedDeltaTime inside Update, so the spin per frame does not change with
-            // frame length.
-            transform.Rotate(toEular * ballRigid.velocity.magnitude * 120 * Time.fixedDeltaTime, Space.World);
+            // Scaled by the frame's length, so the spin speed follows the ball's speed and not the
+            // frame rate.
+            transform.Rotate(toEular * ballRigid.velocity.magnitude * 120 * Time.deltaTime, Space.World);
         }
     }
 }

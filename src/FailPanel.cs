@@ -46,13 +46,16 @@ public class FailPanel : EffectWidget
         }
 
         //是否显示
-        if (Singleton<GameManager>.Instance.mBigLevelDieTime > 3)
+        if (copeBtn)
         {
-            copeBtn.gameObject.SetActive(true);
-        }
-        else
-        {
-            copeBtn.gameObject.SetActive(false);
+            if (Singleton<GameManager>.Instance.mBigLevelDieTime > 3)
+            {
+                copeBtn.gameObject.SetActive(true);
+            }
+            else
+            {
+                copeBtn.gameObject.SetActive(false);
+            }
         }
         
         SetLevelInfo();

@@ -27,10 +27,10 @@ public class InLevelPanel : EffectWidget
 	Text mNextLevelNumText;
 
 	/// <summary>
-	/// Per instance, so every newly created panel starts with the home animation; only the logo
-	/// flag below is static and shows once per run.
+	/// Static like the logo flag below, so only the first panel of the run starts with the home
+	/// animation.
 	/// </summary>
-	bool needShowHome = true;
+	static bool needShowHome = true;
 	static bool needShowLogo = true;
 
 	bool isCurrentHomeShow = false;

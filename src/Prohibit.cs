@@ -22,6 +22,7 @@ public class Prohibit : ItemBase
     private GameObject MoveWallGo;
     private List<Vector3> wayPointList;
     private int currentPointNo;
+    private int pingPongStep = 1;
 
     protected override void Awake()
     {
@@ -100,8 +101,7 @@ public class Prohibit : ItemBase
     {
         Vector3 fromPosition = wayPointList[currentPointNo];
         Vector3 toPosition = Vector3.zero;
-        // Only Loop sets a target; in PingPong the target stays at the origin and the index never
-        // moves.
+        // Loop goes from the last point back to the first; PingPong turns back at either end.
         if (loopType == LoopType.Loop)
         {
             currentPointNo++;
@@ -111,6 +111,15 @@ public class Prohibit : ItemBase
             }
             toPosition = wayPointList[currentPointNo];
         }
+        else
+        {
+            if (currentPointNo + pingPongStep < 0 || currentPointNo + pingPongStep >= wayPointList.Count)
+            {
+                pingPongStep = -pingPongStep;
+            }
+            currentPointNo = Mathf.Clamp(currentPointNo + pingPongStep, 0, wayPointList.Count - 1);
+            toPosition = wayPointList[currentPointNo];
+        }
 
         // Time = distance / speed, so the speed stays the same on every segment; moveSpeed 0
         // divides by zero.
@@ -118,8 +127,13 @@ public class Prohibit : ItemBase
         var seq = DOTween.Sequence();
         seq.Append(MoveWallGo.transform.DOLocalMove(toPosition, duringTime).SetEase(Ease.Linear));
         seq.AppendInterval(waitTime);
-        // Chains itself to keep the patrol running without end; the tween has no id, so destroying
-        // the wall does not stop it.
-        seq.OnComplete(MoveToNextPoint);
+        // Chains itself to keep the patrol running without end; the id lets OnDestroy stop it.
+        seq.OnComplete(MoveToNextPoint).SetId(this);
+    }
+
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        DOTween.Kill(this);
     }
 }

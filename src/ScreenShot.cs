@@ -26,18 +26,18 @@ public class ScreenShot : MonoBehaviour
             // Both branches currently do the same thing.
             if (Singleton<GameManager>.Instance.GetCurrentSubLevel() % 3 == 0)
             {
-                // The file name only has second resolution, so two captures within the same second
-                // overwrite each other.
+                // The file name has the date and millisecond resolution, so no capture overwrites
+                // an earlier one.
                 ScreenCapture.CaptureScreenshot(Application.streamingAssetsPath + "/" +
-                                                dt.ToString("HH-mm-ss") + ".png", 0);
-                Debug.Log("save! " + dt.ToString("HH-mm-ss") + ".png");
+                                                dt.ToString("yyyy-MM-dd-HH-mm-ss-fff") + ".png", 0);
+                Debug.Log("save! " + dt.ToString("yyyy-MM-dd-HH-mm-ss-fff") + ".png");
               
             }
             else
             {
                 ScreenCapture.CaptureScreenshot(Application.streamingAssetsPath + "/" +
-                                                dt.ToString("HH-mm-ss") + ".png", 0);
-                Debug.Log("save! " + dt.ToString("HH-mm-ss") + ".png");
+                                                dt.ToString("yyyy-MM-dd-HH-mm-ss-fff") + ".png", 0);
+                Debug.Log("save! " + dt.ToString("yyyy-MM-dd-HH-mm-ss-fff") + ".png");
                 
             }
         }

@@ -44,9 +44,15 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 		}
 	}
 
+	void OnApplicationQuit()
+	{
+		// Set once the player quits, before every object is destroyed, after which Instance
+		// returns null. A singleton destroyed on a scene change leaves Instance to find or create
+		// another.
+		applicationIsQuitting = true;
+	}
+
 	public virtual void OnDestroy()
 	{
-		// Any destroyed singleton sets this shared flag, after which Instance returns null.
-		applicationIsQuitting = true;
 	}
 }

@@ -189,8 +189,16 @@ public sealed class Sound2D : MonoBehaviour
             sAudioEffectSourceBuffer.Add(source);
         }
 
-        // A reused source may still sit in the map under an old id until Update removes it, so two
-        // ids can briefly share one source.
+        // A reused source may still sit in the map under an old id until Update removes it; that
+        // id is dropped here, so it cannot stop or query the new sound.
+        foreach (var item in sAudioEffectSources)
+        {
+            if (item.Value == source)
+            {
+                sAudioEffectSources.Remove(item.Key);
+                break;
+            }
+        }
         sAudioEffectSources.Add(id, source);
         source.clip = Resources.Load<AudioClip>(clipResName);
         source.loop = isLoop;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -44,9 +45,10 @@ public class SoundTemplate
 			SoundTemplate t = new SoundTemplate();			
 			t.key = array[0];
 			t.ClipPath = array[1];
-			// Unparsable Delay or volume values become 0.
-			float.TryParse(array[2],out t.Delay);
-			float.TryParse(array[3],out t.volume);
+			// Delay and volume are written with a decimal point whatever the device's language;
+			// unparsable values become 0.
+			float.TryParse(array[2],NumberStyles.Float,CultureInfo.InvariantCulture,out t.Delay);
+			float.TryParse(array[3],NumberStyles.Float,CultureInfo.InvariantCulture,out t.volume);
 			// Boolean.TryParse accepts "true" or "false" in any case but not "1". Anything else
 			// gives false.
 			Boolean.TryParse(array[4],out t.IsLoop);

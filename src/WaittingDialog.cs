@@ -38,7 +38,7 @@ public class WaittingDialog : MonoBehaviour
         mCanvasGroup.alpha = 0;
         FadeIn();
     }
-    void Destroy()
+    void OnDestroy()
     {
         instance = null;
         mCanvasGroup.DOKill();

@@ -1,3 +1,4 @@
+using Cinemachine;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -5,19 +6,28 @@ using Xunit;
 
 public class AimingTests : GameTest
 {
-    [Fact]
-    public void ReleasingTheStickEndsTheTouchOnceWithOrWithoutADrag()
+    /// <summary>The stick as the game builds it under the scene's Canvas: "bg", "mask" with UGUIDrag and "circle".</summary>
+    static UGUIDrag BuildStick()
     {
-        // The stick as the game builds it: "bg", "mask" with UGUIDrag and "circle" under it, and the scene's Canvas.
-        new GameObject("Canvas").AddComponent<RectTransform>();
+        GameObject canvas = new GameObject("Canvas");
+        canvas.AddComponent<RectTransform>();
         GameObject stick = new GameObject("HandlePanel");
+        stick.transform.SetParent(canvas.transform);
         new GameObject("bg").AddComponent<RectTransform>().SetParent(stick.transform);
         GameObject mask = new GameObject("mask");
         mask.AddComponent<RectTransform>().SetParent(stick.transform);
         UGUIDrag drag = mask.AddComponent<UGUIDrag>();
         new GameObject("circle").AddComponent<Image>().transform.SetParent(stick.transform);
+        stick.AddComponent<HandlePanel>();
+        return drag;
+    }
+
+    [Fact]
+    public void ReleasingTheStickEndsTheTouchOnceWithOrWithoutADrag()
+    {
+        UGUIDrag drag = BuildStick();
         int ended = 0;
-        stick.AddComponent<HandlePanel>().OnMoveEnd += () => ended++;
+        GameObject.Find("HandlePanel").GetComponent<HandlePanel>().OnMoveEnd += () => ended++;
 
         // A tap: down and up with no drag.
         drag.OnPointerDown(new PointerEventData { position = new Vector2(10, 10) });
@@ -28,5 +38,70 @@ public class AimingTests : GameTest
         drag.OnDrag(new PointerEventData { position = new Vector2(80, 40) });
         drag.OnPointerUp(new PointerEventData { position = new Vector2(80, 40) });
         Assert.Equal(2, ended);
+    }
+
+    /// <summary>The ball with the parts it looks up: its children, the skill follower and both cameras.</summary>
+    static BallControl BuildBall()
+    {
+        GameObject follow = new GameObject("SkillBallFollow");
+        follow.AddComponent<SkillFollow>();
+        new GameObject("SkillShield").AddComponent<ShieldFollow>().transform.SetParent(follow.transform);
+        GameObject camera = new GameObject("Camera");
+        foreach (string name in new[] { "BombCamera", "NormalCamera" })
+        {
+            new GameObject(name).AddComponent<CinemachineVirtualCamera>().transform.SetParent(camera.transform);
+        }
+        GameObject ball = new GameObject("Ball", typeof(Rigidbody2D), typeof(Animator));
+        string skin = ItemTemplate.Tem("ball:" + GameManager.Instance.GetCurrentBallNo()).name;
+        foreach (string name in new[] { "ballSprite", "line2", "peopleLayer", "ball3DLayer", "hint", skin })
+        {
+            new GameObject(name).transform.SetParent(ball.transform);
+        }
+        new GameObject("Trail").AddComponent<TrailRenderer>().transform.SetParent(ball.transform);
+        new GameObject("shield").AddComponent<ShieldObject>().transform.SetParent(ball.transform);
+        GameObject aimLine = new GameObject("AimLine");
+        aimLine.transform.SetParent(ball.transform);
+        foreach (string name in new[] { "dot1", "dot2", "dot3", "lastDot" })
+        {
+            GameObject dot = new GameObject(name, typeof(SpriteRenderer));
+            dot.transform.SetParent(aimLine.transform);
+            new GameObject("ring", typeof(SpriteRenderer)).transform.SetParent(dot.transform);
+        }
+        return ball.AddComponent<BallControl>();
+    }
+
+    [Fact]
+    public void TheBallSlowsToItsCapAndMovesOnAfterTheTouchTutorial()
+    {
+        Start();
+        // Sub level 2 of big level 1, where the touch tutorial plays.
+        GameManager.Instance.SetCurrentLevelToNext();
+        GameManager.Instance.SetLevelTargetNum(1);
+        GameObject tutorial = Resources.Load<GameObject>("UI/Prefabs/tutorial2");
+        tutorial.AddComponent<Animator>();
+        tutorial.AddComponent<Tutorial>();
+        UGUIDrag drag = BuildStick();
+        BallControl ball = BuildBall();
+        EngineHost.RunFrame(0.1f);
+
+        // A cannon shot at 45 is capped at 30 and slows by 10 a second.
+        ball.ballRigid.velocity = new Vector2(45, 0);
+        EngineHost.RunFrame(0.1f);
+        Assert.Equal(29f, ball.ballRigid.velocity.x, 3);
+
+        // Leaving the tutorial area stops the ball until a held drag finishes the tutorial.
+        Collider2D trigger = new GameObject("tutorial2Trigger").AddComponent<BoxCollider2D>();
+        ball.BallOnTriggerEnter2D(trigger);
+        ball.BallOnTriggerExit2D(trigger);
+        Assert.Equal(Vector2.zero, ball.ballRigid.velocity);
+        drag.OnPointerDown(new PointerEventData { position = new Vector2(10, 10) });
+        drag.OnDrag(new PointerEventData { position = new Vector2(10, 80) });
+        EngineHost.RunFrame(0.3f);
+        drag.OnPointerUp(new PointerEventData { position = new Vector2(10, 80) });
+        Assert.Equal("tutorial@out", Object.FindObjectOfType<Tutorial>().GetComponent<Animator>().currentState);
+
+        ball.ballRigid.velocity = new Vector2(45, 0);
+        EngineHost.RunFrame(0.1f);
+        Assert.Equal(29f, ball.ballRigid.velocity.x, 3);
     }
 }

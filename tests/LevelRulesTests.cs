@@ -1,8 +1,10 @@
+using System;
 using System.Linq;
 using Cinemachine;
 using Platform;
 using UnityEngine;
 using UnityEngine.Tilemaps;
+using UnityEngine.UI;
 using Xunit;
 
 public class LevelRulesTests : GameTest
@@ -24,7 +26,7 @@ public class LevelRulesTests : GameTest
         return gm;
     }
 
-    static string[] Panels() => Object.FindObjectsOfType<FailPanel>().Select(p => p.gameObject.name).ToArray();
+    static string[] Panels() => UnityEngine.Object.FindObjectsOfType<FailPanel>().Select(p => p.gameObject.name).ToArray();
 
     [Fact]
     public void HittingEveryTargetFinishesOnceAndLaterFailsAreIgnored()
@@ -86,7 +88,7 @@ public class LevelRulesTests : GameTest
         GameManager gm = StartLevel(1);
         string Fail()
         {
-            foreach (FailPanel p in Object.FindObjectsOfType<FailPanel>()) Object.DestroyImmediate(p.gameObject);
+            foreach (FailPanel p in UnityEngine.Object.FindObjectsOfType<FailPanel>()) UnityEngine.Object.DestroyImmediate(p.gameObject);
             gm.LevelFail();
             gm.LevelReborn();
             return Panels().Single();
@@ -105,12 +107,93 @@ public class LevelRulesTests : GameTest
         Assert.Equal("Fail_Reborn_Panel(Clone)", Fail());
     }
 
+    static GameObject Child(GameObject parent, string name, params Type[] components)
+    {
+        GameObject child = new GameObject(name, components);
+        child.transform.SetParent(parent.transform);
+        return child;
+    }
+
+    /// <summary>The level pips both panels fill in: "NowLevel" and "NextLevel" numbers and boxes "1" to "3".</summary>
+    static GameObject LevelLayer(GameObject panel)
+    {
+        GameObject levelLayer = Child(panel, "LevelLayer");
+        Child(Child(levelLayer, "NowLevel"), "num", typeof(Text));
+        Child(Child(levelLayer, "NextLevel"), "num", typeof(Text));
+        for (int i = 1; i <= 3; i++)
+        {
+            GameObject box = Child(levelLayer, i.ToString());
+            Child(box, "now");
+            Child(box, "fill");
+        }
+        return levelLayer;
+    }
+
+    [Fact]
+    public void AFailPanelWithoutASkipButtonStillShowsTheLevels()
+    {
+        StartLevel(1);
+        GameObject panel = new GameObject("Fail2Panel");
+        GameObject levelLayer = LevelLayer(panel);
+        Child(panel, "Retry", typeof(Button));
+
+        panel.AddComponent<FailPanel>();
+        Assert.Equal("2", CandyUtils.FindComponent<Text>(CandyUtils.FindGameObject(levelLayer, "NextLevel"), "num").text);
+    }
+
+    [Fact]
+    public void OnlyTheFirstInLevelPanelOfARunOpensOnHome()
+    {
+        StartLevel(1);
+        (string, bool) Open()
+        {
+            GameObject panel = new GameObject("InLevelPanel", typeof(Animator));
+            Child(panel, "LogoLayer");
+            GameObject hints = Child(panel, "HintLayer");
+            GameObject start = Child(hints, "@Inlevel:Hintstart");
+            Child(hints, "@Inlevel:HintContinue");
+            LevelLayer(panel);
+            Child(Child(panel, "TimeLayer"), "Time", typeof(Text));
+            Child(panel, "TimeTextRoot", typeof(Animator));
+            panel.AddComponent<InLevelPanel>();
+            return (panel.GetComponent<Animator>().currentState, start.activeSelf);
+        }
+
+        Assert.Equal(("InLevelPanel@HomeIn", true), Open());
+        Assert.Equal(("InLevelPanel@In", false), Open());
+    }
+
+    /// <summary>The camera every level item reads when it wakes.</summary>
+    static void LevelCamera()
+    {
+        Child(new GameObject("Camera"), "NormalCamera", typeof(CinemachineVirtualCamera));
+    }
+
+    [Fact]
+    public void APingPongWallPatrolsBackAlongItsWaypoints()
+    {
+        Start();
+        LevelCamera();
+        GameObject wall = new GameObject("Prohibit");
+        GameObject moveWall = Child(wall, "MoveWall");
+        Vector3[] points = { new Vector3(1, 0, 0), new Vector3(5, 0, 0), new Vector3(5, 4, 0) };
+        for (int i = 0; i < points.Length; i++)
+        {
+            Child(wall, "WayPoint (" + (i + 1) + ")").transform.localPosition = points[i];
+        }
+        wall.AddComponent<Prohibit>().loopType = Prohibit.LoopType.PingPong;
+
+        // 0.8 s a segment at speed 5, then a 1 s wait: at the far end by 2.6 s, back at the middle by 4.4 s.
+        EngineHost.Run(3f);
+        Assert.Equal(points[2], moveWall.transform.localPosition);
+        EngineHost.Run(2f);
+        Assert.Equal(points[1], moveWall.transform.localPosition);
+    }
+
     [Fact]
     public void TheSkillMapShadowLeavesOnlyTheLevelsOwnTargetsToCount()
     {
-        // The camera every level item reads when it wakes.
-        GameObject camera = new GameObject("Camera");
-        new GameObject("NormalCamera").AddComponent<CinemachineVirtualCamera>().transform.SetParent(camera.transform);
+        LevelCamera();
         GameObject level = new GameObject("Level");
         foreach (string map in new[] { "GroundMap", "SkillMap" })
         {

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Platform;
 using UnityEngine;
@@ -28,6 +29,16 @@ public class SoundTests : GameTest
 
         SampleSound2D.StopEffect("Coin");
         Assert.False(SampleSound2D.IsEffectPlaying("Coin"));
+    }
+
+    [Fact]
+    public void EffectSettingsReadAlikeWhereTheLanguageWritesDecimalsWithAComma()
+    {
+        ConfigManager.Initialize();
+        SoundTemplate.SetSerializeCsv("Coin%^%Sounds/Coin%^%0.25%^%0.5%^%false");
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+
+        Assert.Equal((0.25f, 0.5f), (SoundTemplate.Tem("Coin").Delay, SoundTemplate.Tem("Coin").volume));
     }
 
     [Fact]

@@ -28,6 +28,17 @@ public class StartTests : GameTest
     }
 
     [Fact]
+    public void ASingletonPlacedInASceneIsFoundAgainAfterTheSceneChanges()
+    {
+        Start();
+        new GameObject("PoolManager").AddComponent<PoolManager>();
+        SceneManager.LoadScene("GameScene");
+        EngineHost.RunFrame(1f / 60);
+
+        Assert.NotNull(PoolManager.Instance);
+    }
+
+    [Fact]
     public void StartInTheWindowsEditorKeepsTheOpenScene()
     {
         Application.platform = RuntimePlatform.WindowsEditor;
