@@ -9,15 +9,10 @@ public class AimingTests : GameTest
     /// <summary>The stick as the game builds it under the scene's Canvas: "bg", "mask" with UGUIDrag and "circle".</summary>
     static UGUIDrag BuildStick()
     {
-        GameObject canvas = new GameObject("Canvas");
-        canvas.AddComponent<RectTransform>();
-        GameObject stick = new GameObject("HandlePanel");
-        stick.transform.SetParent(canvas.transform);
-        new GameObject("bg").AddComponent<RectTransform>().SetParent(stick.transform);
-        GameObject mask = new GameObject("mask");
-        mask.AddComponent<RectTransform>().SetParent(stick.transform);
-        UGUIDrag drag = mask.AddComponent<UGUIDrag>();
-        new GameObject("circle").AddComponent<Image>().transform.SetParent(stick.transform);
+        GameObject stick = Child(new GameObject("Canvas", typeof(RectTransform)), "HandlePanel");
+        Child(stick, "bg", typeof(RectTransform));
+        UGUIDrag drag = Child(stick, "mask", typeof(RectTransform), typeof(UGUIDrag)).GetComponent<UGUIDrag>();
+        Child(stick, "circle", typeof(Image));
         stick.AddComponent<HandlePanel>();
         return drag;
     }
@@ -43,29 +38,24 @@ public class AimingTests : GameTest
     /// <summary>The ball with the parts it looks up: its children, the skill follower and both cameras.</summary>
     static BallControl BuildBall()
     {
-        GameObject follow = new GameObject("SkillBallFollow");
-        follow.AddComponent<SkillFollow>();
-        new GameObject("SkillShield").AddComponent<ShieldFollow>().transform.SetParent(follow.transform);
+        Child(new GameObject("SkillBallFollow", typeof(SkillFollow)), "SkillShield", typeof(ShieldFollow));
         GameObject camera = new GameObject("Camera");
         foreach (string name in new[] { "BombCamera", "NormalCamera" })
         {
-            new GameObject(name).AddComponent<CinemachineVirtualCamera>().transform.SetParent(camera.transform);
+            Child(camera, name, typeof(CinemachineVirtualCamera));
         }
         GameObject ball = new GameObject("Ball", typeof(Rigidbody2D), typeof(Animator));
         string skin = ItemTemplate.Tem("ball:" + GameManager.Instance.GetCurrentBallNo()).name;
         foreach (string name in new[] { "ballSprite", "line2", "peopleLayer", "ball3DLayer", "hint", skin })
         {
-            new GameObject(name).transform.SetParent(ball.transform);
+            Child(ball, name);
         }
-        new GameObject("Trail").AddComponent<TrailRenderer>().transform.SetParent(ball.transform);
-        new GameObject("shield").AddComponent<ShieldObject>().transform.SetParent(ball.transform);
-        GameObject aimLine = new GameObject("AimLine");
-        aimLine.transform.SetParent(ball.transform);
+        Child(ball, "Trail", typeof(TrailRenderer));
+        Child(ball, "shield", typeof(ShieldObject));
+        GameObject aimLine = Child(ball, "AimLine");
         foreach (string name in new[] { "dot1", "dot2", "dot3", "lastDot" })
         {
-            GameObject dot = new GameObject(name, typeof(SpriteRenderer));
-            dot.transform.SetParent(aimLine.transform);
-            new GameObject("ring", typeof(SpriteRenderer)).transform.SetParent(dot.transform);
+            Child(Child(aimLine, name, typeof(SpriteRenderer)), "ring", typeof(SpriteRenderer));
         }
         return ball.AddComponent<BallControl>();
     }

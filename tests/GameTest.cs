@@ -66,6 +66,14 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    /// <summary>A new object with the given components under parent.</summary>
+    protected static GameObject Child(GameObject parent, string name, params Type[] components)
+    {
+        GameObject child = new GameObject(name, components);
+        child.transform.SetParent(parent.transform);
+        return child;
+    }
+
     /// <summary>Starts the game as the example does: the first scene's object with GameApplication on it.</summary>
     protected static GameApplication Start()
     {

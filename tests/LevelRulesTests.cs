@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Cinemachine;
 using Platform;
@@ -107,13 +106,6 @@ public class LevelRulesTests : GameTest
         Assert.Equal("Fail_Reborn_Panel(Clone)", Fail());
     }
 
-    static GameObject Child(GameObject parent, string name, params Type[] components)
-    {
-        GameObject child = new GameObject(name, components);
-        child.transform.SetParent(parent.transform);
-        return child;
-    }
-
     /// <summary>The level pips both panels fill in: "NowLevel" and "NextLevel" numbers and boxes "1" to "3".</summary>
     static GameObject LevelLayer(GameObject panel)
     {
@@ -197,9 +189,9 @@ public class LevelRulesTests : GameTest
         GameObject level = new GameObject("Level");
         foreach (string map in new[] { "GroundMap", "SkillMap" })
         {
-            new GameObject(map, typeof(Tilemap), typeof(TilemapRenderer), typeof(CompositeCollider2D), typeof(TilemapCollider2D), typeof(Rigidbody2D)).transform.SetParent(level.transform);
+            Child(level, map, typeof(Tilemap), typeof(TilemapRenderer), typeof(CompositeCollider2D), typeof(TilemapCollider2D), typeof(Rigidbody2D));
         }
-        new GameObject("Target").AddComponent<Target>().transform.SetParent(CandyUtils.FindGameObject(level, "SkillMap").transform);
+        Child(CandyUtils.FindGameObject(level, "SkillMap"), "Target", typeof(Target));
 
         level.AddComponent<LevelShadow>().SetSkillMapShadow();
         Assert.Single(level.GetComponentsInChildren<Target>());
