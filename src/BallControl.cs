@@ -633,7 +633,7 @@ public class BallControl : MonoBehaviour
         int currentLineDotIndex = 0;
         Color blueColor = new Color32(75, 240, 255, 255);
         Color purpleColor = new Color32(87, 10, 102, 255);
-        Color whiteColor = new Color32(13, 123, 226, 255);
+        Color darkBlueColor = new Color32(13, 123, 226, 255);
         SpriteRenderer lastRenderer = null;
         // Resets every dot to the default colours before this frame's line is laid out.
         for (int i = 0; i < lineDotCount; i++)
@@ -690,7 +690,7 @@ public class BallControl : MonoBehaviour
                         if (isAddSkill)
                         {
                             lastRenderer.color = blueColor;
-                            mAimLineRingList[currentLineDotIndex].color = whiteColor;
+                            mAimLineRingList[currentLineDotIndex].color = darkBlueColor;
                         }
                         currentLineDotIndex++;
                         lastRenderer.gameObject.SetActive(true);
@@ -705,7 +705,7 @@ public class BallControl : MonoBehaviour
                         if (isAddSkill)
                         {
                             mLastAimLineDotGo.color = blueColor;
-                            mLastAimLineRingGo.color = whiteColor;
+                            mLastAimLineRingGo.color = darkBlueColor;
                         }
                         // The first two dots are hidden so the line does not begin right on top of
                         // the ball.
@@ -721,7 +721,7 @@ public class BallControl : MonoBehaviour
                 if (isAddSkill)
                 {
                     lastRenderer.color = blueColor;
-                    mAimLineRingList[currentLineDotIndex].color = whiteColor;
+                    mAimLineRingList[currentLineDotIndex].color = darkBlueColor;
                 }
             }
 
@@ -733,7 +733,7 @@ public class BallControl : MonoBehaviour
         if (isAddSkill)
         {
             mLastAimLineDotGo.color = blueColor;
-            mLastAimLineRingGo.color = whiteColor;
+            mLastAimLineRingGo.color = darkBlueColor;
         }
         mAimLineDotList[0].gameObject.SetActive(false);
         mAimLineDotList[1].gameObject.SetActive(false);

@@ -41,9 +41,9 @@ public class Bullet : MonoBehaviour
         if (this != null)
         {
             // The particle is a separate instance so it keeps playing after this object is gone.
-            var go = Instantiate(hitparticle);
-            go.transform.position = this.transform.position;
-            go.Play();
+            var particle = Instantiate(hitparticle);
+            particle.transform.position = this.transform.position;
+            particle.Play();
             Destroy(this.gameObject);
         }
     }

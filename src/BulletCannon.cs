@@ -147,8 +147,8 @@ public class BulletCannon : ItemBase
             // The bullet takes the barrel point's rotation, and the -90 turns it so 0 offset
             // points down the barrel.
             float angle = newBullet.transform.eulerAngles.z - 90 - offsetAngle;
-            var v2 = new Vector2(Mathf.Cos(angle * Mathf.PI / 180), Mathf.Sin(angle * Mathf.PI / 180));
-            newBullet.GetComponent<Rigidbody2D>().velocity = v2 * bulletSpeed;
+            var direction = new Vector2(Mathf.Cos(angle * Mathf.PI / 180), Mathf.Sin(angle * Mathf.PI / 180));
+            newBullet.GetComponent<Rigidbody2D>().velocity = direction * bulletSpeed;
         }
     }
 

@@ -78,8 +78,8 @@ public class BulletFollow : SkillFollowBase
             Vector3 dir = (collider2D.transform.position - gameObject.transform.position).normalized;
             // The 0.218 radius sweeps a body rather than a thin line, so a target only half hidden
             // behind a wall still counts as blocked.
-            RaycastHit2D ray = Physics2D.CircleCast(gameObject.transform.position,0.218f, dir, radius, layerMask.value);
-            if (ray.collider == collider2D)
+            RaycastHit2D hit = Physics2D.CircleCast(gameObject.transform.position,0.218f, dir, radius, layerMask.value);
+            if (hit.collider == collider2D)
             {
                // A wall hit first means the line is blocked; at most one shot is fired per frame
                // because of the break.
@@ -112,9 +112,9 @@ public class BulletFollow : SkillFollowBase
       }));
 
       var objectMap = CandyUtils.FindGameObject("Game", "ObjectMap");
-      var bulletPre = CandyUtils.InstantiatePrefab("Entities/Prefabs/object/tool/realObject/Bullet", objectMap);
-      bulletPre.transform.position = transform.position;
+      var bulletGo = CandyUtils.InstantiatePrefab("Entities/Prefabs/object/tool/realObject/Bullet", objectMap);
+      bulletGo.transform.position = transform.position;
       
-      bulletPre.GetComponent<BulletObject>().SetTarget(target);
+      bulletGo.GetComponent<BulletObject>().SetTarget(target);
    }
 }

@@ -6,15 +6,15 @@ using UnityEngine;
 /// </summary>
 public class CameraMove : MonoBehaviour
 {
-    public void ScaleCamera(Vector3 vector)
+    public void ScaleCamera(Vector3 targetPos)
     {
         Release = false;
         time = Time.unscaledDeltaTime;
         // Zoom shrinks by one unit per real second, held between 15 and 21.
         float size = Mathf.Clamp(this.transform.GetComponent<Camera>().orthographicSize - time, 15, 21);
         this.transform.GetComponent<Camera>().orthographicSize = size;
-        var x = Mathf.Lerp(transform.position.x, vector.x, time * 0.1f);
-        var y = Mathf.Lerp(transform.position.y, vector.y, time * 0.1f);
+        var x = Mathf.Lerp(transform.position.x, targetPos.x, time * 0.1f);
+        var y = Mathf.Lerp(transform.position.y, targetPos.y, time * 0.1f);
         transform.position = new Vector3(x, y, transform.position.z);
     }
 

@@ -19,28 +19,28 @@ public class CanvasScalerAdjust : MonoBehaviour
         //锚点还原
         transform.localScale = Vector3.one * Scale;
  
-        Vector2 s =
+        Vector2 size =
             cam.ViewportToWorldPoint(new Vector2(1, 1)) -
             cam.ViewportToWorldPoint(new Vector2(0, 0));
 
         // Dividing by orthographicSize gives world units per unit of camera size, so the next step
         // can solve for the size that fits both minimums.
-        s /= cam.orthographicSize * Scale;
+        size /= cam.orthographicSize * Scale;
 
         // Taking the larger size keeps both MinWidth and MinHeight visible; the other axis grows
         // to fill the screen.
-        cam.orthographicSize = Mathf.Max(MinWidth / s.x, MinHeight / s.y);
+        cam.orthographicSize = Mathf.Max(MinWidth / size.x, MinHeight / size.y);
 
-        s =
+        size =
             cam.ViewportToWorldPoint(new Vector2(1, 1)) -
             cam.ViewportToWorldPoint(new Vector2(0, 0));
 
-        s /= Scale;
+        size /= Scale;
         // Rounds to the nearest whole unit, e.g. 767.6 becomes 768.
-        s.x = (int)(s.x + 0.5f);
-        s.y = (int)(s.y + 0.5f);
+        size.x = (int)(size.x + 0.5f);
+        size.y = (int)(size.y + 0.5f);
 
-        GetComponent<RectTransform>().sizeDelta = s;
+        GetComponent<RectTransform>().sizeDelta = size;
     }
 
     private void Awake()

@@ -15,10 +15,10 @@ public class ConfigManager
 	/// </summary>
 	private static string GetConfigText(string name)
 	{	
-		TextAsset text = Resources.Load<TextAsset>(name);
-		string t = text.text;
-		Resources.UnloadAsset(text);
-		return t;
+		TextAsset asset = Resources.Load<TextAsset>(name);
+		string text = asset.text;
+		Resources.UnloadAsset(asset);
+		return text;
 	}
 
 	/// <summary>

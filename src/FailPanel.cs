@@ -10,29 +10,29 @@ public class FailPanel : EffectWidget
 {
     protected override void SuperOnAwake()
     {
-        var skipBtn = CandyUtils.FindComponent<Button>(gameObject, "Reborn");
-        var close = CandyUtils.FindComponent<Button>(gameObject, "Retry");
+        var rebornBtn = CandyUtils.FindComponent<Button>(gameObject, "Reborn");
+        var retryBtn = CandyUtils.FindComponent<Button>(gameObject, "Retry");
         var noThanksBtn = CandyUtils.FindComponent<Button>(gameObject, "Nothanks");
-        var copeBtn = CandyUtils.FindComponent<Button>(gameObject, "Skip");
+        var skipBtn = CandyUtils.FindComponent<Button>(gameObject, "Skip");
         
         // The Reborn button grants 10 extra seconds on the time-out variant, marked by
         // "@Fail:Addtime", and 5 otherwise.
-        if(skipBtn)
+        if(rebornBtn)
         {
             //有倒计时
             if (CandyUtils.FindGameObject(gameObject, "@Fail:Addtime"))
             {
-                skipBtn.onClick.AddListener(OnRebornAddTimeClick);
+                rebornBtn.onClick.AddListener(OnRebornAddTimeClick);
             }
             else
             {
-                skipBtn.onClick.AddListener(OnRebornClick);
+                rebornBtn.onClick.AddListener(OnRebornClick);
             }
         }
 
-        if(close)
+        if(retryBtn)
         {
-            close.onClick.AddListener(OnRetryClick);
+            retryBtn.onClick.AddListener(OnRetryClick);
         }
 
         if (noThanksBtn)
@@ -40,21 +40,21 @@ public class FailPanel : EffectWidget
             noThanksBtn.onClick.AddListener(OnNoThanksClick);
         }
         
-        if (copeBtn)
+        if (skipBtn)
         {
-            copeBtn.onClick.AddListener(OnSkipClick);
+            skipBtn.onClick.AddListener(OnSkipClick);
         }
 
         //是否显示
-        if (copeBtn)
+        if (skipBtn)
         {
             if (Singleton<GameManager>.Instance.mBigLevelDieTime > 3)
             {
-                copeBtn.gameObject.SetActive(true);
+                skipBtn.gameObject.SetActive(true);
             }
             else
             {
-                copeBtn.gameObject.SetActive(false);
+                skipBtn.gameObject.SetActive(false);
             }
         }
         

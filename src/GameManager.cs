@@ -145,21 +145,21 @@ public class GameManager : Singleton<GameManager>
         {
             // playtimeBeforeEnterbackground stays 0 until the first resume, so the first
             // background reports seconds since startup.
-            int pauseTimeBeforePlay = Mathf.RoundToInt((Time.realtimeSinceStartup - playtimeBeforeEnterbackground));
-            int pauseTimeBeforeFail = Mathf.RoundToInt((Time.realtimeSinceStartup - mLastLevelFailTime));
+            int playTimeBeforePause = Mathf.RoundToInt((Time.realtimeSinceStartup - playtimeBeforeEnterbackground));
+            int timeFromFailToPause = Mathf.RoundToInt((Time.realtimeSinceStartup - mLastLevelFailTime));
             // -1 means no level has failed in this session.
             if (mLastLevelFailTime == 0)
-                pauseTimeBeforeFail = -1;
+                timeFromFailToPause = -1;
             GameApplication.Instance.UnityAnalyticsCustom("background", new Dictionary<string, object>()
             {
                 {"realLevel",GetCurrentRealLevel()},
-                {"time",pauseTimeBeforePlay},
+                {"time",playTimeBeforePause},
                 {"playcount",playcountBeforeEnterbackground},
                 {"day",PlayerPrefs.GetInt("TotalPlayDay")},
                 {"level",GetCurrentShowLevel()},
                 {"sk", SkillManager.Instance.CurrentSkillToString()},
                 {"sk_count", SkillManager.Instance.CurrentSkillCount()},
-                {"failToBack",pauseTimeBeforeFail}
+                {"failToBack",timeFromFailToPause}
             });
             gamePauseCount++;
             gamePauseTime = Time.realtimeSinceStartup;
@@ -232,15 +232,15 @@ public class GameManager : Singleton<GameManager>
     private void SetDay()
     {
         string date = DateUtils.GetDateToday();
-        int day = PlayerPrefs.GetInt(date, 0);
-        if (day == 0)
+        int launchCountToday = PlayerPrefs.GetInt(date, 0);
+        if (launchCountToday == 0)
         {
             int totalDay = PlayerPrefs.GetInt("TotalPlayDay", 0);
             totalDay++;
             PlayerPrefs.SetInt("TotalPlayDay", totalDay);
         }
-        day++;
-        PlayerPrefs.SetInt(date, day);
+        launchCountToday++;
+        PlayerPrefs.SetInt(date, launchCountToday);
     }
 
     public int GetCurrentShowBigLevel()

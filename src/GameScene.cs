@@ -221,8 +221,8 @@ public class GameScene : MonoBehaviour
     /// </summary>
     private void OnLevelFinish()
     {
-        var level = GameManager.Instance.GetCurrentSubLevel();
-        if (level == 3)
+        var subLevel = GameManager.Instance.GetCurrentSubLevel();
+        if (subLevel == 3)
         {
             GameManager.Instance.mBigLevelFinishBeforeDie++;
 
@@ -259,7 +259,7 @@ public class GameScene : MonoBehaviour
         // Sub-level 3 shows the success panel and advances the level index without loading a level
         // here. Other sub-levels call LoadNextLevel after 0.2 s through Invoke, which finds it by
         // name, so renaming it breaks this without a compile error.
-        if(level == 3)
+        if(subLevel == 3)
         {
             Singleton<GameAchievement>.Instance.SubmitTopScore();
             Singleton<GameAchievement>.Instance.CheckAchievement();

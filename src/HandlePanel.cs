@@ -30,7 +30,7 @@ public class HandlePanel : EffectWidget
 	RectTransform Rect_Circle;
 
 	Quaternion ToQuaternion;
-	Vector3 po = Vector3.zero;
+	Vector3 aimEuler = Vector3.zero;
 
     Image bgImage;
     Image circleImage;
@@ -39,7 +39,7 @@ public class HandlePanel : EffectWidget
     bool isTouch = false;
     Vector2 savePos;
 
-    float euler_y = 0;
+    float aimAngle = 0;
 
 	bool isDraging = false;
 
@@ -82,7 +82,7 @@ public class HandlePanel : EffectWidget
         savePos = Rect_BG_Rocker.anchoredPosition;
 	}
 
-	void OnRockerPointerDown( RectTransform arg1, Vector2 RectPosition)
+	void OnRockerPointerDown( RectTransform dragRect, Vector2 RectPosition)
 	{
         if(!canTouch)
             return;
@@ -97,7 +97,7 @@ public class HandlePanel : EffectWidget
         isTouch = true;
 	}
 
-    void OnRockerDraging(RectTransform arg1, Vector2 RectPosition)
+    void OnRockerDraging(RectTransform dragRect, Vector2 RectPosition)
     {
         if(!canTouch)
             return;
@@ -116,13 +116,13 @@ public class HandlePanel : EffectWidget
 
         var m_Pos = Rect_Mask.anchoredPosition;
 
-		euler_y = UGUITools.GetAngleMin(Rect_BG_Rocker.anchoredPosition + Vector2.up,
+		aimAngle = UGUITools.GetAngleMin(Rect_BG_Rocker.anchoredPosition + Vector2.up,
                                         Rect_BG_Rocker.anchoredPosition,
-                                        arg1.anchoredPosition);
+                                        dragRect.anchoredPosition);
 
         // Inverted aim adds 180 degrees so the aim points away from the drag, slingshot style.
-        po.z = (IsInvertAim ? 180f : 0f) + euler_y;
-        ToQuaternion = Quaternion.Euler(po);
+        aimEuler.z = (IsInvertAim ? 180f : 0f) + aimAngle;
+        ToQuaternion = Quaternion.Euler(aimEuler);
         Rect_Circle.anchoredPosition = RectPosition;
         if(haveMaxDistance && Vector2.Distance(Rect_BG_Rocker.anchoredPosition, RectPosition) > maxDistance)
         {
@@ -144,7 +144,7 @@ public class HandlePanel : EffectWidget
             OnMoveInfo(ToQuaternion, lenScale);
     }
 
-	void OnRockerDragEnd( RectTransform arg1, Vector2 RectPosition)
+	void OnRockerDragEnd( RectTransform dragRect, Vector2 RectPosition)
 	{
         if(!canTouch)
             return;

@@ -79,7 +79,7 @@ public class MissileFollow : SkillFollowBase
       {
          // The rack faces the negated aim angle, so the rotation follows the aim while touching.
          float angle = -Singleton<SkillManager>.Instance.AimToAngle.eulerAngles.z;
-         Vector2 v2 = new Vector2(Mathf.Cos(Mathf.Deg2Rad * angle), Mathf.Sin(Mathf.Deg2Rad * angle)).normalized;
+         Vector2 direction = new Vector2(Mathf.Cos(Mathf.Deg2Rad * angle), Mathf.Sin(Mathf.Deg2Rad * angle)).normalized;
          gameObject.transform.eulerAngles = new Vector3(0, 0, angle);
       }
    }
@@ -92,10 +92,10 @@ public class MissileFollow : SkillFollowBase
       for (int i = 0; i < skillLevel; i++)
       {
          GameObject levelAmmoGo = CandyUtils.FindGameObject(currentLevelGo, "Missile" + (i + 1));
-         var missilePre = CandyUtils.InstantiatePrefab("Entities/Prefabs/object/tool/realObject/Missile", objectMap);
-         missilePre.transform.position = levelAmmoGo.transform.position;
-         missilePre.transform.rotation = levelAmmoGo.transform.rotation;
-         missilePre.transform.localScale = levelAmmoGo.transform.localScale;
+         var missileGo = CandyUtils.InstantiatePrefab("Entities/Prefabs/object/tool/realObject/Missile", objectMap);
+         missileGo.transform.position = levelAmmoGo.transform.position;
+         missileGo.transform.rotation = levelAmmoGo.transform.rotation;
+         missileGo.transform.localScale = levelAmmoGo.transform.localScale;
       }
    }
 }

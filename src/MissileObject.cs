@@ -20,8 +20,8 @@ public class MissileObject : MonoBehaviour
     {
         // Subtracting from 90 converts the aim rotation into a direction measured from the x axis.
         float angle = 90f - Singleton<SkillManager>.Instance.AimToAngle.eulerAngles.z;
-        Vector2 v2 = new Vector2(Mathf.Cos(Mathf.Deg2Rad * angle), Mathf.Sin(Mathf.Deg2Rad * angle)).normalized;
-        rigid.velocity = v2 * 40;
+        Vector2 direction = new Vector2(Mathf.Cos(Mathf.Deg2Rad * angle), Mathf.Sin(Mathf.Deg2Rad * angle)).normalized;
+        rigid.velocity = direction * 40;
 
         AutoDestroy();
     }

@@ -74,9 +74,9 @@ public class Prohibit : ItemBase
             // so 3 dots spaced 0.85 apart.
             int pointerNum = Mathf.CeilToInt(dis) - 1;
             float pointerInterval = dis / Mathf.CeilToInt(dis);
-            for (int innomath = 1; innomath <= pointerNum; innomath++)
+            for (int pointerNo = 1; pointerNo <= pointerNum; pointerNo++)
             {
-                Vector3 newSmallPosition = (firstPoint + dir * innomath * pointerInterval);
+                Vector3 newSmallPosition = (firstPoint + dir * pointerNo * pointerInterval);
                 var go = CandyUtils.InstantiatePrefab("Entities/Prefabs/object/Prohibit_smallPoint", this.gameObject);
                 go.name = "smallPoint";
                 go.transform.localPosition = newSmallPosition;

@@ -56,15 +56,15 @@ public class TargetBox : Target
 
     void CoinFly(int coinNum, bool fast = false) {
         AddCoinHit.ShowAddCoin(gameObject, coinNum);
-        var createLayer = CandyUtils.FindGameObject("Canvas", "CoinLayer");
-        createLayer.SetActive(true);
+        var coinLayerGo = CandyUtils.FindGameObject("Canvas", "CoinLayer");
+        coinLayerGo.SetActive(true);
 
         // The whole amount is credited here in one call. The flying coins below are only visual,
         // and each one adds 1 to the counter animation.
         GameManager.Instance.AddCoin(coinNum, false);
 
-        var coinScript = createLayer.GetComponent<CoinLayerUI>();
-        var targetPosGo = CandyUtils.FindGameObject(createLayer, "targetPos");
+        var coinScript = coinLayerGo.GetComponent<CoinLayerUI>();
+        var targetPosGo = CandyUtils.FindGameObject(coinLayerGo, "targetPos");
         var targetPos = targetPosGo.transform.position;
         for (int i = 0; i < coinNum; i++) {
             var coinGo = PoolManager.Instance.CreatePool("Entities/Prefabs/object/coinGot");
