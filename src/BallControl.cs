@@ -623,8 +623,8 @@ public class BallControl : MonoBehaviour
                 if (hit.collider.tag == "Wall" || hit.collider.tag == "Target" || hit.collider.tag == "BulletCannon")
                 {
                     Vector2 point = hit.centroid;
-                    hitPoints.Add((Vector3)point);
-                    worldPosition = (Vector3)point;
+                    hitPoints.Add(point);
+                    worldPosition = point;
                     realDirection = Vector2.Reflect(realDirection, hit.normal);
                     break;
                 }

@@ -79,9 +79,8 @@ public class Coin : ItemBase
             {
                 delayTime = Random.Range(0.1f, 0.2f);
             }
-            var toPos = targetPos;
             seq.AppendInterval(0.1f);
-            seq.Append(coinGo.transform.DOJump(toPos, 1f, 1, 0.5f));
+            seq.Append(coinGo.transform.DOJump(targetPos, 1f, 1, 0.5f));
             seq.AppendCallback(() =>
             {
                 coinScript.AddCoinAni(1);

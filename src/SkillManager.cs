@@ -180,9 +180,8 @@ public class SkillManager : Singleton<SkillManager>
             {
                 
                 PlayerPrefs.SetInt("IsFirstSkill",0);
-                int fd = 3;
                 mLeftSkillList.Remove(SkillType.Missile);
-                return (SkillType) fd;
+                return SkillType.Missile;
             }
             SkillType result = mLeftSkillList[0];
             mLeftSkillList.RemoveAt(0);
